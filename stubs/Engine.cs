@@ -177,7 +177,7 @@ public static class Engine
         for (int i = (int)System.MathF.Round(seconds / Time.deltaTime); i > 0; i--) Frame();
     }
 
-    public static void Frame()
+    static void Frame()
     {
         var live = Live().ToArray();
         foreach (var o in live) if (!o.awake) { o.awake = true; o.SendMessage("Awake"); }
