@@ -23,7 +23,7 @@ public class GameManager : MonoBehaviour
 
     void Update(){
 
-         if(fasterEnemies == playerScore){
+         if(fasterEnemies <= playerScore){
             fasterEnemies += 20;
             spawnEnemies.IncreaseSpawnRate();
         }

@@ -18,7 +18,7 @@ public class Health : MonoBehaviour
 
         if(collision.GetComponent<playerController>()){
 
-            Player.health += 15;
+            Player.health += healthValue;
             Destroy(gameObject);
         }
     }

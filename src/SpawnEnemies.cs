@@ -38,7 +38,7 @@ public class SpawnEnemies : MonoBehaviour
         // Choose a random enemy type based on the weights
         GameObject selectedEnemy = GetRandomEnemyBasedOnWeight();
         Vector2 spawnPosition = GetOffscreenPosition(spawnPadding);
-        GameObject Enemy = Instantiate(selectedEnemy, spawnPosition, Quaternion.identity);
+        GameObject Enemy = Instantiate(selectedEnemy, spawnPosition, Quaternion.LookRotation(transform.forward, Vector2.zero - spawnPosition));
 
         SetEnemyInitialDirection(Enemy);
     }

@@ -97,7 +97,7 @@ public class GameTests
         for (int i = 0; i < 20; i++) Level.manager.AddScore();
         Level.Command("wait 0.1");
         Assert.Equal(2.7f, Level.manager.spawnEnemies.spawnInterval, 0.001);
-        for (int i = 0; i < 20; i++) Level.manager.AddScore();
+        for (int i = 0; i < 21; i++) Level.manager.AddScore(); // skips past 40 in one frame
         Level.Command("wait 0.1");
         Assert.Equal(2.43f, Level.manager.spawnEnemies.spawnInterval, 0.001);
     }
