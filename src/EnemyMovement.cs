@@ -4,7 +4,7 @@ public class EnemyMovement : MonoBehaviour
 {
     public float speed;
     public float rotaionSpeed;
-    private Rigidbody2D _rigibody;
+    private Rigidbody2D _rigidbody;
     private PlayerAwareness _playerAwareness;
     private Vector2 _targetDirection;
     public float changeDirection;
@@ -13,7 +13,7 @@ public class EnemyMovement : MonoBehaviour
 
     private void Awake()
     {
-        _rigibody = GetComponent<Rigidbody2D>();
+        _rigidbody = GetComponent<Rigidbody2D>();
         _playerAwareness = GetComponent<PlayerAwareness>();
         _targetDirection = transform.up;
 
@@ -84,10 +84,10 @@ public class EnemyMovement : MonoBehaviour
         Quaternion targetRotation = Quaternion.LookRotation(transform.forward, _targetDirection);
         Quaternion newRotation = Quaternion.RotateTowards(transform.rotation, targetRotation, rotaionSpeed * Time.deltaTime);
 
-        _rigibody.SetRotation(newRotation);   
+        _rigidbody.SetRotation(newRotation);   
     }
     private void SetVelocity()
     {
-        _rigibody.velocity = transform.up * speed;
+        _rigidbody.velocity = transform.up * speed;
     }
 }

@@ -36,7 +36,7 @@ public class playerController : MonoBehaviour
         }
 
         SetPlayerVelocity();
-        RotatInDirectionofInput();
+        RotateInDirectionOfInput();
         SetAnimation();
 
         if(health >= 100){
@@ -89,7 +89,7 @@ public class playerController : MonoBehaviour
 
     }
 
-    void RotatInDirectionofInput(){
+    void RotateInDirectionOfInput(){
 
         if(movementInput != Vector2.zero){
             Quaternion targetRotation = Quaternion.LookRotation(transform.forward, smoothMovementInput);
