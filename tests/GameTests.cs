@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One short test a job, through the example's scene, then the branches the jobs rest on.
 // One class: the engine's state is static.
 public class GameTests
 {
